@@ -102,11 +102,9 @@ public class CarEnemyController : MonoBehaviour
             if (carType == 2 || carType == 3)
             {
                 go.transform.rotation = Quaternion.Euler(0, 180, 0);
-                Vector3 pos = go.transform.position;
-                // Oncoming cars in two-way mode start 100 further ahead, but the lane loop below
-                // overwrites the position with newpos, which does not include that shift.
-                pos.z += 100;
-                go.transform.position = pos;
+                // Oncoming cars in two-way mode start 100 further ahead; the shift goes into newpos,
+                // which the lane loop below starts from and places the car at.
+                newpos.z += 100;
             }
         }
 

@@ -313,6 +313,8 @@ public class CarFectory : MonoBehaviour {
 
 		}
 
+		RoateWheels();
+
 		if( GameData.carInfo.CarWheel != Wheel){
 			ES2.Save(Wheel, GameData.CarDataFilePath + "?tag=" + GameData.carInfo.CarPrefabName + "CarWheel");
 			GameData.carInfo.CarWheel = Wheel;

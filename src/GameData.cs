@@ -6,7 +6,7 @@ using UnityEngine.UI ;
  /*路段朝向 */
 public enum RoadType{//用来保存路段方向
 	OneWay = 1 , //单向
-	HalfWay = 2 , //双向 两条路
+	TwoWay = 2 , //双向 两条路
 	};
 
 public enum RoadItle// 选择公路
