@@ -78,8 +78,9 @@ public static class Host
             switch (words[0])
             {
                 case "car":
+                    GameObject car = GameData.carFectory.SelectCar(int.Parse(words[1]));
                     UnityEngine.Object.Destroy(Scenes.GarageCar);
-                    Scenes.GarageCar = GameData.carFectory.SelectCar(int.Parse(words[1]));
+                    Scenes.GarageCar = car;
                     GameData.carFectory.SelectModelChangeCar(Scenes.GarageCar);
                     break;
                 case "paint":
@@ -119,9 +120,9 @@ public static class Host
                     return "unknown command: " + words[0];
             }
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is KeyNotFoundException || e is ArgumentException || e is InvalidOperationException)
+        catch (Exception e)
         {
-            return "can't read: " + line;
+            return "can't do \"" + line + "\": " + e.Message;
         }
         // A command acts as a click does within a frame: its destroys and scene load follow at the end.
         Frames.End();
