@@ -156,9 +156,10 @@ public static class Host
             "[Game] {0} {1} {2} | x {3:0.00} | cars {4} | road {5}..{6} | terrain {7} | paused {8} | over {9} | score {10}/{11}/{12} | money {13} | sound {14}",
             player.SpeedLabel.text, player.DistanceLabel.text, player.MoneyTimeLabel.text, player.m_Car?.transform.position.x ?? 0, Enemies().Count,
             roads.DefaultIfEmpty().Min(), roads.DefaultIfEmpty().Max(), Scenes.Road.transform.Cast<Transform>().Count(t => t.tag == "Terrain"),
-            Shown(player.PauseDialog), Shown(player.GameOverDialog), player.DistanceScore.text, player.TimeScore.text, player.BonusScore.text,
+            Shown(player.PauseDialog) ? "yes" : "no", Shown(player.GameOverDialog) ? "yes" : "no", player.DistanceScore.text, player.TimeScore.text, player.BonusScore.text,
             GameData.Money, GameData.IsSound ? "on" : "off");
     }
 
-    static string Shown(GameObject dialog) => dialog.transform.localPosition.x == 0 ? "yes" : "no";
+    /// <summary>Whether a dialog is tweened to the origin, on screen.</summary>
+    public static bool Shown(GameObject dialog) => dialog.transform.localPosition.x == 0;
 }

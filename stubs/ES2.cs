@@ -10,10 +10,11 @@ public static class ES2
 
     public static void Save<T>(T value, string path)
     {
-        Dictionary<string, JsonElement> tags = Read(FileOf(path));
+        string file = FileOf(path);
+        Dictionary<string, JsonElement> tags = Read(file);
         tags[TagOf(path)] = JsonSerializer.SerializeToElement(value, options);
-        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FileOf(path))));
-        File.WriteAllText(FileOf(path), JsonSerializer.Serialize(tags));
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+        File.WriteAllText(file, JsonSerializer.Serialize(tags));
     }
 
     public static T Load<T>(string path) => Read(FileOf(path))[TagOf(path)].Deserialize<T>(options);

@@ -13,10 +13,10 @@ public class CrashTests
         int distance = (int)(zBefore / 1000f * 10000), seconds = (int)(time * 5);
         Assert.Equal(new[] { distance, seconds, distance + seconds }.Select(n => n.ToString()),
             new[] { Scenes.Player.DistanceScore.text, Scenes.Player.TimeScore.text, Scenes.Player.BonusScore.text });
-        Assert.False(Play.Shown(Scenes.Player.GameOverDialog));
+        Assert.False(Host.Shown(Scenes.Player.GameOverDialog));
 
         Host.Do("wait 2.1");
-        Assert.True(Play.Shown(Scenes.Player.GameOverDialog));
+        Assert.True(Host.Shown(Scenes.Player.GameOverDialog));
         Assert.Equal(distance + seconds, GameData.Money);
         Assert.Equal(distance + seconds, Play.Saved<int>("MainMoney"));
         float[] traffic = Host.Enemies().Select(c => c.transform.position.z).ToArray();

@@ -79,8 +79,6 @@ static class Play
         return said.ToString();
     }
 
-    public static bool Shown(GameObject dialog) => dialog.transform.localPosition.x == 0;
-
     public static GameObject Part(GameObject root, params string[] path)
     {
         return path.Aggregate(root.transform, (t, name) => t.FindChild(name)).gameObject;

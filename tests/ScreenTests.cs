@@ -12,16 +12,16 @@ public class ScreenTests
         float z = Play.PlayerZ;
         Host.Do("wait 1");
         Assert.Equal(z, Play.PlayerZ);
-        Assert.True(Play.Shown(Scenes.Player.PauseDialog));
+        Assert.True(Host.Shown(Scenes.Player.PauseDialog));
         Assert.False(Scenes.MainCamera.GetComponent<AudioSource>().isPlaying);
         Host.Do("click Pause");
         Host.Do("wait 1");
-        Assert.False(Play.Shown(Scenes.Player.PauseDialog));
+        Assert.False(Host.Shown(Scenes.Player.PauseDialog));
         Assert.True(Play.PlayerZ > z);
 
         Play.Crash();
         Host.Do("click Pause");
-        Assert.False(Play.Shown(Scenes.Player.PauseDialog));
+        Assert.False(Host.Shown(Scenes.Player.PauseDialog));
     }
 
     [Fact]
@@ -47,7 +47,7 @@ public class ScreenTests
         Assert.Equal(0f, Play.PlayerZ);
         // Only the car the test put on the road stays: the traffic never listed it.
         Assert.Single(Host.Enemies());
-        Assert.False(Play.Shown(Scenes.Player.GameOverDialog));
+        Assert.False(Host.Shown(Scenes.Player.GameOverDialog));
         Assert.Equal(string.Empty, Scenes.Player.BonusScore.text);
         Host.Do("wait 1");
         Assert.True(Play.PlayerZ > 8);
@@ -72,7 +72,7 @@ public class ScreenTests
         string said = Play.Said(() => Host.Do("click Upload"));
         Assert.Contains("Score " + Scenes.Player.BonusScore.text + " reported", said);
         Assert.Contains("sendHandlerMessage(10)", said);
-        Assert.False(Play.Shown(Scenes.Player.Sign.gameObject));
+        Assert.False(Host.Shown(Scenes.Player.Sign.gameObject));
     }
 
     [Fact]
@@ -81,7 +81,7 @@ public class ScreenTests
         Play.Game();
         Social.localUser.refuses = true;
         Assert.DoesNotContain("reported", Play.Said(() => Host.Do("click Upload")));
-        Assert.True(Play.Shown(Scenes.Player.Sign.gameObject));
+        Assert.True(Host.Shown(Scenes.Player.Sign.gameObject));
         Assert.Equal("Authentication failed", Scenes.Player.Sign.MegLabel.text);
     }
 
