@@ -57,7 +57,7 @@ public class CarEnemy : MonoBehaviour
             RayPos.z += BoxC.size.z / 2;
         }
         RaycastHit hit;
-        if (Physics.Raycast(RayPos, Vector3.forward, out hit, RayLength))
+        if (Physics.Raycast(RayPos, transform.forward, out hit, RayLength))
         {
             if (hit.transform.tag!="Player"&&hit.transform != transform)
             {

@@ -135,7 +135,7 @@ public class GameData : MonoBehaviour {
 	/// True when the player's speed is at least CarMinCollSpeed km/h.
 	/// </summary>
 	public static bool CheckCarSpeed(){
-		return CarMinCollSpeed <= playerCar.m_CarSpeedkmh ; 
+		return CarMinCollSpeed <= FMStoKMH(playerCar.m_CarSpeed) ; 
 	}
 
 

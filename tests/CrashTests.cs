@@ -25,15 +25,22 @@ public class CrashTests
         Assert.Equal(distance + seconds, GameData.Money);
     }
 
-    [Fact]
-    public void AHitBelowTheCollisionSpeedIsIgnored()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AHitCountsOnlyAtTheCollisionSpeedOrMore(bool speedUp)
     {
         Play.Start();
         Host.Do("play");
         Frames.Step(Host.FrameTime);
         Scenes.Player.m_CarSpeedkmh = 10;
-        Play.Enemy(0, 6, 0);
+        if (speedUp)
+        {
+            Host.Do("hold up 1");
+        }
+        Assert.Equal(speedUp, Play.Kmh > GameData.CarMinCollSpeed);
+        Play.Enemy(0, Play.PlayerZ + 6, 0);
         Host.Do("wait 3");
-        Assert.Equal(string.Empty, Scenes.Player.BonusScore.text);
+        Assert.Equal(speedUp, Scenes.Player.BonusScore.text != string.Empty);
     }
 }

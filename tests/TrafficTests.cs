@@ -23,11 +23,19 @@ public class TrafficTests
         Assert.Equal(new[] { -3.75f, -1.25f, 1.25f, 3.75f }, lanes.OrderBy(x => x));
     }
 
-    [Fact]
-    public void AFollowerSlowsBehindASlowerCarThatGoesOn()
+    [Theory]
+    [InlineData(RoadType.OneWay, 0, 1)]
+    [InlineData(RoadType.TwoWay, 2, -1)]
+    public void AFollowerSlowsBehindASlowerCarThatGoesOn(RoadType way, int lane, int ahead)
     {
         Play.Game();
-        CarEnemy follower = Play.Enemy(-3.75f, 50, 15), leader = Play.Enemy(-3.75f, 58, 3);
+        GameData.roadType = way;
+        CarEnemy follower = Play.Enemy(-3.75f, 50, 15), leader = Play.Enemy(-3.75f, 50 + 8 * ahead, 3);
+        foreach (CarEnemy car in new[] { follower, leader })
+        {
+            car.setType(lane);
+            car.transform.rotation = Quaternion.Euler(0, ahead < 0 ? 180 : 0, 0);
+        }
         Host.Do("wait 0.5");
         Assert.True(follower.m_Speed < 15);
         Assert.True(follower.m_Speed <= leader.m_Speed);

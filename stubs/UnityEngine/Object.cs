@@ -163,6 +163,8 @@ namespace UnityEngine
             set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
 
+        public Vector3 forward => rotation * Vector3.forward;
+
         /// <summary>Setting it keeps the world position and rotation.</summary>
         public Transform parent
         {
