@@ -154,21 +154,21 @@ public class CarFectory : MonoBehaviour {
 
 		// Front wheels sit under their offset child, rear wheels directly under the wheel node.
 		// List order is LF, LB, RF, RB and RoateWheels relies on it.
-		GameObject g = CarLFWheelOffset.transform.FindChild(CarWheelName).gameObject ;
+		GameObject wheel = CarLFWheelOffset.transform.FindChild(CarWheelName).gameObject ;
 
-		Wheels.Add(g);
+		Wheels.Add(wheel);
 
-		g = CarLBWheel.transform.FindChild(CarWheelName).gameObject ;
+		wheel = CarLBWheel.transform.FindChild(CarWheelName).gameObject ;
 
-		Wheels.Add(g);
+		Wheels.Add(wheel);
 
-		g = CarRFWheelOffset.transform.FindChild(CarWheelName).gameObject ;
+		wheel = CarRFWheelOffset.transform.FindChild(CarWheelName).gameObject ;
 
-		Wheels.Add(g);
+		Wheels.Add(wheel);
 
-		g = CarRBWheel.transform.FindChild(CarWheelName).gameObject ;
+		wheel = CarRBWheel.transform.FindChild(CarWheelName).gameObject ;
 
-		Wheels.Add(g);
+		Wheels.Add(wheel);
 	}
 
 	public void LoadAndChangeCar(){
@@ -185,78 +185,76 @@ public class CarFectory : MonoBehaviour {
 	/// </summary>
 	public void  LoadCarInfo(){//加载车存储的信息
 		
-		string s = CarObject.name;
-		char[] carprefab = s.ToCharArray();
-		string carpreafabname = new string(carprefab, 0, carprefab.Length-7);
+		string carPrefabName = CarObject.name.Substring(0, CarObject.name.Length - 7);
 
 		CarInfo info = CarObject.GetComponent<CarInfo>();
 
-		GameData.carInfo.CarPrefabName = carpreafabname ;
+		GameData.carInfo.CarPrefabName = carPrefabName ;
 
 		// The bare prefab-name tag marks that this car has saved data; on first sight every field
 		// is seeded from the prefab's CarInfo so the loads below always find their tags.
-		if( !ES2.Exists(GameData.CarDataFilePath + "?tag="  + carpreafabname  )){
+		if( !ES2.Exists(GameData.CarDataFilePath + "?tag="  + carPrefabName  )){
 			
-			ES2.Save(true,GameData.CarDataFilePath + "?tag="  + carpreafabname );
+			ES2.Save(true,GameData.CarDataFilePath + "?tag="  + carPrefabName );
 
-			ES2.Save(info.CurrentSpeed, GameData.CarDataFilePath + "?tag=" + carpreafabname + "Speed");
-			ES2.Save(info.CurrentT100, GameData.CarDataFilePath + "?tag=" + carpreafabname + "T100");
-			ES2.Save(info.CurrentHanding, GameData.CarDataFilePath + "?tag=" + carpreafabname + "Handing");
-			ES2.Save(info.CurrentBraking, GameData.CarDataFilePath + "?tag=" + carpreafabname + "Braking");
-
-
-			ES2.Save(info.CurrentSpeedLv, GameData.CarDataFilePath + "?tag=" + carpreafabname + "SpeedLv");
-			ES2.Save(info.CurrentT100Lv, GameData.CarDataFilePath + "?tag=" + carpreafabname + "T100Lv");
-			ES2.Save(info.CurrentHandingLv, GameData.CarDataFilePath + "?tag=" + carpreafabname + "HandingLv");
-			ES2.Save(info.CurrentBrakingLv, GameData.CarDataFilePath + "?tag=" + carpreafabname + "BrakingLv");
+			ES2.Save(info.CurrentSpeed, GameData.CarDataFilePath + "?tag=" + carPrefabName + "Speed");
+			ES2.Save(info.CurrentT100, GameData.CarDataFilePath + "?tag=" + carPrefabName + "T100");
+			ES2.Save(info.CurrentHanding, GameData.CarDataFilePath + "?tag=" + carPrefabName + "Handing");
+			ES2.Save(info.CurrentBraking, GameData.CarDataFilePath + "?tag=" + carPrefabName + "Braking");
 
 
-			ES2.Save(info.CarBodyMaterial, GameData.CarDataFilePath + "?tag=" + carpreafabname + "CarBodyMaterial");
+			ES2.Save(info.CurrentSpeedLv, GameData.CarDataFilePath + "?tag=" + carPrefabName + "SpeedLv");
+			ES2.Save(info.CurrentT100Lv, GameData.CarDataFilePath + "?tag=" + carPrefabName + "T100Lv");
+			ES2.Save(info.CurrentHandingLv, GameData.CarDataFilePath + "?tag=" + carPrefabName + "HandingLv");
+			ES2.Save(info.CurrentBrakingLv, GameData.CarDataFilePath + "?tag=" + carPrefabName + "BrakingLv");
 
-			ES2.Save(info.CarWheel, GameData.CarDataFilePath + "?tag=" + carpreafabname + "CarWheel");
 
-			ES2.Save(info.Paint, GameData.CarDataFilePath + "?tag=" + carpreafabname + "Paint");
+			ES2.Save(info.CarBodyMaterial, GameData.CarDataFilePath + "?tag=" + carPrefabName + "CarBodyMaterial");
 
-			ES2.Save(info.Upgrad, GameData.CarDataFilePath + "?tag=" + carpreafabname + "Upgrad");
+			ES2.Save(info.CarWheel, GameData.CarDataFilePath + "?tag=" + carPrefabName + "CarWheel");
 
-			ES2.Save(info.Wheels, GameData.CarDataFilePath + "?tag=" + carpreafabname + "Wheels");
+			ES2.Save(info.Paint, GameData.CarDataFilePath + "?tag=" + carPrefabName + "Paint");
 
-			ES2.Save(info.Lock, GameData.CarDataFilePath + "?tag=" + carpreafabname + "Lock" );
+			ES2.Save(info.Upgrad, GameData.CarDataFilePath + "?tag=" + carPrefabName + "Upgrad");
 
-			ES2.Save(info.PaintPos, GameData.CarDataFilePath + "?tag=" + carpreafabname + "PaintPos");
+			ES2.Save(info.Wheels, GameData.CarDataFilePath + "?tag=" + carPrefabName + "Wheels");
 
-			ES2.Save(info.WheelsPos, GameData.CarDataFilePath + "?tag=" + carpreafabname + "WheelsPos");
+			ES2.Save(info.Lock, GameData.CarDataFilePath + "?tag=" + carPrefabName + "Lock" );
 
-			ES2.Save(info.CarPay, GameData.CarDataFilePath + "?tag=" + carpreafabname + "CarPay");
+			ES2.Save(info.PaintPos, GameData.CarDataFilePath + "?tag=" + carPrefabName + "PaintPos");
+
+			ES2.Save(info.WheelsPos, GameData.CarDataFilePath + "?tag=" + carPrefabName + "WheelsPos");
+
+			ES2.Save(info.CarPay, GameData.CarDataFilePath + "?tag=" + carPrefabName + "CarPay");
 		}
 
-		GameData.carInfo.CurrentSpeed =  ES2.Load<float>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "Speed") ;
-		GameData.carInfo.CurrentT100 = ES2.Load<float>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "T100");
-		GameData.carInfo.CurrentHanding = ES2.Load<float>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "Handing");
-		GameData.carInfo.CurrentBraking = ES2.Load<float>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "Braking");
+		GameData.carInfo.CurrentSpeed =  ES2.Load<float>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "Speed") ;
+		GameData.carInfo.CurrentT100 = ES2.Load<float>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "T100");
+		GameData.carInfo.CurrentHanding = ES2.Load<float>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "Handing");
+		GameData.carInfo.CurrentBraking = ES2.Load<float>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "Braking");
 
-		GameData.carInfo.CurrentSpeedLv = ES2.Load<int>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "SpeedLv");
-		GameData.carInfo.CurrentT100Lv = ES2.Load<int>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "T100Lv");
-		GameData.carInfo.CurrentHandingLv = ES2.Load<int>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "HandingLv");
-		GameData.carInfo.CurrentBrakingLv = ES2.Load<int>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "BrakingLv");
+		GameData.carInfo.CurrentSpeedLv = ES2.Load<int>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "SpeedLv");
+		GameData.carInfo.CurrentT100Lv = ES2.Load<int>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "T100Lv");
+		GameData.carInfo.CurrentHandingLv = ES2.Load<int>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "HandingLv");
+		GameData.carInfo.CurrentBrakingLv = ES2.Load<int>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "BrakingLv");
 
-		GameData.carInfo.CarBodyMaterial = ES2.Load<string>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "CarBodyMaterial");
+		GameData.carInfo.CarBodyMaterial = ES2.Load<string>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "CarBodyMaterial");
 
-		GameData.carInfo.CarWheel = ES2.Load<string>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "CarWheel");
+		GameData.carInfo.CarWheel = ES2.Load<string>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "CarWheel");
 
-		GameData.carInfo.Paint = ES2.LoadArray<int>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "Paint");
+		GameData.carInfo.Paint = ES2.LoadArray<int>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "Paint");
 		
-		GameData.carInfo.Upgrad = ES2.LoadArray<int>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "Upgrad");
+		GameData.carInfo.Upgrad = ES2.LoadArray<int>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "Upgrad");
 		
-		GameData.carInfo.Wheels = ES2.LoadArray<int>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "Wheels");
+		GameData.carInfo.Wheels = ES2.LoadArray<int>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "Wheels");
 
-		GameData.carInfo.Lock = ES2.Load<bool>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "Lock");
+		GameData.carInfo.Lock = ES2.Load<bool>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "Lock");
 
-		GameData.carInfo.PaintPos = ES2.Load<Vector3>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "PaintPos");
+		GameData.carInfo.PaintPos = ES2.Load<Vector3>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "PaintPos");
 
-		GameData.carInfo.WheelsPos = ES2.Load<Vector3>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "WheelsPos");
+		GameData.carInfo.WheelsPos = ES2.Load<Vector3>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "WheelsPos");
 
-		GameData.carInfo.CarPay = ES2.Load<int>(GameData.CarDataFilePath + "?tag=" + carpreafabname + "CarPay"); 
+		GameData.carInfo.CarPay = ES2.Load<int>(GameData.CarDataFilePath + "?tag=" + carPrefabName + "CarPay"); 
 
 
 		// Caps and initial values always come from the prefab, never from the save, so changing
@@ -296,20 +294,20 @@ public class CarFectory : MonoBehaviour {
 		// old one's parent and a zeroed local pose.
 		for( int i = 0 ; i < 4 ; i++){
 			
-			GameObject  j = Instantiate( Resources.Load("CarWheel/" + Wheel) , Vector3.zero , Quaternion.identity)as GameObject ; 
-			j.transform.parent = Wheels[i].transform.parent ;
-			j.transform.localRotation = Quaternion.Euler( Vector3.zero ) ;
-			j.transform.localPosition = new Vector3( 0 , 0 , 0 ) ;
+			GameObject  newWheel = Instantiate( Resources.Load("CarWheel/" + Wheel) , Vector3.zero , Quaternion.identity)as GameObject ; 
+			newWheel.transform.parent = Wheels[i].transform.parent ;
+			newWheel.transform.localRotation = Quaternion.identity ;
+			newWheel.transform.localPosition = Vector3.zero ;
 
 			// Scale 100 is applied to every wheel resource, so wheel assets must be authored for
 			// that scale.
-			j.transform.localScale  =  new Vector3(100,100,100) ;
+			newWheel.transform.localScale  =  new Vector3(100,100,100) ;
 
 			// Destroy is deferred to the end of the frame, so the old wheel remains visible until
 			// then.
 			Destroy(Wheels[i]) ;
 
-			Wheels[i] = j ;
+			Wheels[i] = newWheel ;
 
 		}
 
@@ -330,17 +328,17 @@ public class CarFectory : MonoBehaviour {
 	/// </summary>
 	private void RoateWheels(){
 
-		WheelRotateAround wheel = CarLFWheel.GetComponent<WheelRotateAround>() ;
-		wheel.wheel = Wheels[0].transform ;
+		WheelRotateAround rotator = CarLFWheel.GetComponent<WheelRotateAround>() ;
+		rotator.wheel = Wheels[0].transform ;
 
-		wheel = CarLBWheel.GetComponent<WheelRotateAround>() ;
-		wheel.wheel = Wheels[1].transform ;
+		rotator = CarLBWheel.GetComponent<WheelRotateAround>() ;
+		rotator.wheel = Wheels[1].transform ;
 
-		wheel = CarRFWheel.GetComponent<WheelRotateAround>() ;
-		wheel.wheel = Wheels[2].transform ;
+		rotator = CarRFWheel.GetComponent<WheelRotateAround>() ;
+		rotator.wheel = Wheels[2].transform ;
 
-		wheel = CarRBWheel.GetComponent<WheelRotateAround>() ;
-		wheel.wheel = Wheels[3].transform ;
+		rotator = CarRBWheel.GetComponent<WheelRotateAround>() ;
+		rotator.wheel = Wheels[3].transform ;
 	}
 
 	/// <summary>
