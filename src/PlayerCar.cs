@@ -148,7 +148,7 @@ public class PlayerCar : MonoBehaviour
 	{
 		GameData.playerCar = this;
 
-		transform.position = new Vector3(0.0f, 0f, 0f);
+		transform.position = Vector3.zero;
 
 		m_CarOverOffset = 0.0f;
 
@@ -156,8 +156,8 @@ public class PlayerCar : MonoBehaviour
 		// return null, and the cast then fails.
 		m_CarO = (GameObject)Instantiate(Resources.Load("Game/" + GameData.carInfo.CarPrefabName), m_CarCurrPos, Quaternion.identity);
 		
-		CarFectory r = new CarFectory();
-		r.GameChangeCar(m_CarO);
+		CarFectory carFectory = new CarFectory();
+		carFectory.GameChangeCar(m_CarO);
 
 		
 		MaxSpeed = GameData.carInfo.CurrentSpeed;
@@ -358,9 +358,8 @@ public class PlayerCar : MonoBehaviour
 			{
 				BrakAudio.Stop();
 				backAudio.Stop();
-				float j = m_CarSpeed / GameData.FKMHtoMS(MaxSpeed);
 				// Engine pitch runs from 1 at standstill toward 2 at MaxSpeed.
-				EngineAudio.pitch = j+1;
+				EngineAudio.pitch = m_CarSpeed / GameData.FKMHtoMS(MaxSpeed) + 1;
 				
 				if(!EngineAudio.isPlaying)
 				{
@@ -377,7 +376,7 @@ public class PlayerCar : MonoBehaviour
 			{
 				// Braking removes 100/Braking km/h per second. For example, Braking 5 loses 20
 				// km/h each second.
-				m_CarSpeed -= Time.deltaTime * GameData.FKMHtoMS((100f / Braking));
+				m_CarSpeed -= Time.deltaTime * GameData.FKMHtoMS(100f / Braking);
 				
 				if(m_CarSpeed < GameData.FKMHtoMS(m_CarSpeedkmh))
 				{
@@ -390,8 +389,7 @@ public class PlayerCar : MonoBehaviour
 			
 			if(GameData.IsSound)
 			{
-				float j = m_CarSpeed / GameData.FKMHtoMS(MaxSpeed);
-				EngineAudio.pitch = j+1;
+				EngineAudio.pitch = m_CarSpeed / GameData.FKMHtoMS(MaxSpeed) + 1;
 				if(!BrakAudio.isPlaying)
 				{
 					BrakAudio.Play();
@@ -470,7 +468,7 @@ public class PlayerCar : MonoBehaviour
 		
 		if(IsPause)
 		{
-			TweenPosition.Begin(PauseDialog, 0.01f, new Vector3(0, 0, 0));
+			TweenPosition.Begin(PauseDialog, 0.01f, Vector3.zero);
 			
 			if(GameData.IsSound)
 			{
