@@ -37,7 +37,7 @@ public class CarEnemy : MonoBehaviour
         // Look-ahead grows with speed but stays between one and two headways, e.g. headway 5 gives
         // a ray of 5 to 10.
         RayLength = m_Speed * GameData.Headway;
-        RayLength = Mathf.Clamp(RayLength, GameData.Headway * 1, GameData.Headway * 2);
+        RayLength = Mathf.Clamp(RayLength, GameData.Headway, GameData.Headway * 2);
         RayPos = transform.position;
         if (GameData.roadType == RoadType.TwoWay)
         {

@@ -146,15 +146,15 @@ public class CarEnemyController : MonoBehaviour
 
     float CheckCarDistance()
     {
-        float a = playerCar.m_Car.getDtV();
-        if (a < 0)
+        float sideStep = playerCar.m_Car.getDtV();
+        if (sideStep < 0)
         {
-            a *= -1;
+            sideStep *= -1;
         }
         // The sideways step is used as a magnitude and held between 5 and 6 so the division below
         // never uses zero.
-        a = Mathf.Clamp(a, 5, 6);
-        float offset = GameData.RoadWidthLimt / a;
+        sideStep = Mathf.Clamp(sideStep, 5, 6);
+        float offset = GameData.RoadWidthLimt / sideStep;
         float _headway = offset * playerCar.m_CarSpeed * (playerCar.m_CarSpeed * ResponseK / 10);
         // Whatever the speeds, the headway ends between 5 and 10 and is shared through GameData so
         // every car's ray length follows it.
