@@ -126,8 +126,7 @@ public class GameData : MonoBehaviour {
 	
 	public static int IMStoKMH(float ms ){
 		ms = ms * 3.6f ;
-		int kmh = (int)ms ;
-		return kmh ;
+		return (int)ms ;
 	}
 	
 	
