@@ -13,7 +13,7 @@ public class TrafficTests
         Assert.Empty(Host.Enemies());
         var lanes = new HashSet<float>();
         int most = 0;
-        for (int i = 0; i < 300; i++)
+        for (int i = 0; i < 3000; i++)
         {
             Frames.Step(Host.FrameTime);
             most = System.Math.Max(most, Host.Enemies().Count);
